@@ -114,20 +114,20 @@ static int sector(Reader *r, BSTR serial, short area, short keyA1B0, BSTR key, S
     return memcmp(keyA1B0 ? (*s)->keya : (*s)->keyb, k, 6) ? 2 : 0;
 }
 
+static uint32_t add_ref(Reader *r)
+{
+    return __atomic_add_fetch(&r->refs, 1, __ATOMIC_SEQ_CST);
+}
+
 static HRESULT query_interface(Reader *r, const GUID *iid, void **out)
 {
     if (memcmp(iid, &IID_IUnknown, 16) && memcmp(iid, &IID_IDispatch, 16) && memcmp(iid, &IID_DIcCardReader, 16)) {
         *out = NULL;
         return E_NOINTERFACE;
     }
-    __atomic_add_fetch(&r->refs, 1, __ATOMIC_SEQ_CST);
+    add_ref(r);
     *out = r;
     return 0;
-}
-
-static uint32_t add_ref(Reader *r)
-{
-    return __atomic_add_fetch(&r->refs, 1, __ATOMIC_SEQ_CST);
 }
 
 static uint32_t release(Reader *r)
