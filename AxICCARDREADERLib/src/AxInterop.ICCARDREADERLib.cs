@@ -15,7 +15,7 @@ namespace AxICCARDREADERLib {
         public virtual string piccwriteex(short ctrlword, string serial, short area, short keyA1B0, string picckey, string piccdata0_2) {
             // Guard shared by every wrapper: calling before the control is created, or after it is
             // torn down, throws rather than dereferencing null.
-            if ((object)ocx == null) {
+            if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("piccwriteex", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             // The control's result string is returned unchanged; no status in it is checked here.
@@ -23,56 +23,56 @@ namespace AxICCARDREADERLib {
             return r;
         }
         public virtual string picchalt() {
-            if ((object)ocx == null) {
+            if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("picchalt", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             string r = ocx.picchalt();
             return r;
         }
         public virtual string piccchangesinglekey(short ctrlword, string serial, short area, short keyA1B0, string piccoldkey, string piccnewkey) {
-            if ((object)ocx == null) {
+            if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("piccchangesinglekey", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             string r = ocx.piccchangesinglekey(ctrlword, serial, area, keyA1B0, piccoldkey, piccnewkey);
             return r;
         }
         public virtual string piccchangesinglekeyex(short ctrlword, string serial, short area, short keyA1B0, string piccoldkey, string piccdata) {
-            if ((object)ocx == null) {
+            if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("piccchangesinglekeyex", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             string r = ocx.piccchangesinglekeyex(ctrlword, serial, area, keyA1B0, piccoldkey, piccdata);
             return r;
         }
         public virtual string pcdbeep(int xms) {
-            if ((object)ocx == null) {
+            if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("pcdbeep", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             string r = ocx.pcdbeep(xms);
             return r;
         }
         public virtual string piccreadex(short ctrlword, string serial, short area, short keyA1B0, string picckey) {
-            if ((object)ocx == null) {
+            if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("piccreadex", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             string r = ocx.piccreadex(ctrlword, serial, area, keyA1B0, picckey);
             return r;
         }
         public virtual string pcdgetdevicenumber() {
-            if ((object)ocx == null) {
+            if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("pcdgetdevicenumber", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             string r = ocx.pcdgetdevicenumber();
             return r;
         }
         public virtual string pcdlcddispfull(string lcdstr) {
-            if ((object)ocx == null) {
+            if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("pcdlcddispfull", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             string r = ocx.pcdlcddispfull(lcdstr);
             return r;
         }
         public virtual void AboutBox() {
-            if ((object)ocx == null) {
+            if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("AboutBox", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             ocx.AboutBox();
