@@ -19,57 +19,49 @@ namespace AxICCARDREADERLib {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("piccwriteex", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             // The control's result string is returned unchanged; no status in it is checked here.
-            string r = ocx.piccwriteex(ctrlword, serial, area, keyA1B0, picckey, piccdata0_2);
-            return r;
+            return ocx.piccwriteex(ctrlword, serial, area, keyA1B0, picckey, piccdata0_2);
         }
         public virtual string picchalt() {
             if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("picchalt", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string r = ocx.picchalt();
-            return r;
+            return ocx.picchalt();
         }
         public virtual string piccchangesinglekey(short ctrlword, string serial, short area, short keyA1B0, string piccoldkey, string piccnewkey) {
             if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("piccchangesinglekey", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string r = ocx.piccchangesinglekey(ctrlword, serial, area, keyA1B0, piccoldkey, piccnewkey);
-            return r;
+            return ocx.piccchangesinglekey(ctrlword, serial, area, keyA1B0, piccoldkey, piccnewkey);
         }
         public virtual string piccchangesinglekeyex(short ctrlword, string serial, short area, short keyA1B0, string piccoldkey, string piccdata) {
             if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("piccchangesinglekeyex", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string r = ocx.piccchangesinglekeyex(ctrlword, serial, area, keyA1B0, piccoldkey, piccdata);
-            return r;
+            return ocx.piccchangesinglekeyex(ctrlword, serial, area, keyA1B0, piccoldkey, piccdata);
         }
         public virtual string pcdbeep(int xms) {
             if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("pcdbeep", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string r = ocx.pcdbeep(xms);
-            return r;
+            return ocx.pcdbeep(xms);
         }
         public virtual string piccreadex(short ctrlword, string serial, short area, short keyA1B0, string picckey) {
             if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("piccreadex", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string r = ocx.piccreadex(ctrlword, serial, area, keyA1B0, picckey);
-            return r;
+            return ocx.piccreadex(ctrlword, serial, area, keyA1B0, picckey);
         }
         public virtual string pcdgetdevicenumber() {
             if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("pcdgetdevicenumber", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string r = ocx.pcdgetdevicenumber();
-            return r;
+            return ocx.pcdgetdevicenumber();
         }
         public virtual string pcdlcddispfull(string lcdstr) {
             if (ocx == null) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("pcdlcddispfull", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string r = ocx.pcdlcddispfull(lcdstr);
-            return r;
+            return ocx.pcdlcddispfull(lcdstr);
         }
         public virtual void AboutBox() {
             if (ocx == null) {
