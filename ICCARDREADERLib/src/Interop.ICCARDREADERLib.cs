@@ -111,7 +111,7 @@ namespace ICCARDREADERLib
     /// The source interface list is double-null terminated, as COM interop expects. The class GUID
     /// must match the registered reader control, or object creation fails.
     /// </summary>
-    [ComSourceInterfaces("ICCARDREADERLib._DIcCardReaderEvents\0\0"), ClassInterface((short) 0), Guid("05782014-9FF7-468C-BE96-8EDC73084202"), ComImport, TypeLibType((short) 34)]
+    [ComSourceInterfaces("ICCARDREADERLib._DIcCardReaderEvents\0\0"), ClassInterface(ClassInterfaceType.None), Guid("05782014-9FF7-468C-BE96-8EDC73084202"), ComImport, TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl)]
     public class IcCardReaderClass : _DIcCardReader, IcCardReader, _DIcCardReaderEvents_Event
     {
         /// <summary>
