@@ -40,7 +40,7 @@ namespace ICCARDREADERLib
             // The bytes form the IID of the event interface named in ComSourceInterfaces. Changing
             // any byte makes the connection point lookup target a different interface.
             Guid riid = new Guid(new byte[16] { 
-                0x4e, 190, 120, 0x8e, 13, 0xd0, 0x94, 0x4c, 0xbd, 0x9e, 0x83, 7, 0x27, 0x74, 0x56, 0x16
+                0x4e, 0xbe, 0x78, 0x8e, 0x0d, 0xd0, 0x94, 0x4c, 0xbd, 0x9e, 0x83, 0x07, 0x27, 0x74, 0x56, 0x16
              });
             // The event interface's IID selects which connection point to use. This call fails if
             // the container does not source that interface.
